@@ -277,7 +277,7 @@ namespace ctrls
 			set
 			{
 				XPosF=value;
-				XPos=(int)toInterval(ValMax-ValMin,iCx*2,value)+iCx;
+				XPos=(int)toInterval(ValMax-ValMin,iCx*2,value-ValMin);
 				refreshCoords();
 				raise_OnValChanged(this, null);
 				this.Invalidate();
@@ -295,7 +295,7 @@ namespace ctrls
 			set
 			{
 				YPosF=value;
-				YPos=(int)toInterval(ValMax-ValMin,2*iCy,value)+iCy;
+				YPos=(int)toInterval(ValMax-ValMin,2*iCy,value-ValMin);
 				refreshCoords();
 				raise_OnValChanged(this, null);
 				this.Invalidate();
