@@ -136,6 +136,7 @@ namespace ctrls
 			set
 			{
 				bnHelp.Tag=value;
+				bnHelp.Visible=!String.IsNullOrEmpty(value);
 			}
 		}
 
@@ -167,8 +168,7 @@ namespace ctrls
 		{
 			Button b=bnHelp;
 
-			// Help must not be null here, since Tag.ToString() is called on it. The hint stays up
-			// for 5000 ms.
+			// The button shows only while Help holds text. The hint stays up for 5000 ms.
 			toolTip.Show(b.Tag.ToString(),(IWin32Window)(b),5000);
 		
 		}
