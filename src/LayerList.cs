@@ -257,5 +257,24 @@ namespace ctrls
 			}
 		}	
 
+		/// <summary>
+		/// A left click in a row's eye box flips that LayerItem's Visible.
+		/// </summary>
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			base.OnMouseDown(e);
+			int index=IndexFromPoint(e.X, e.Y);
+			if(e.Button!=MouseButtons.Left || index<0)
+				return;
+			Rectangle r=GetItemRectangle(index);
+			if(new Rectangle(r.Width+(r.Left-23),r.Top+3, 19,19).Contains(e.X, e.Y))
+			{
+				LayerItem item=Items[index] as LayerItem;
+				item.Visible=!item.Visible;
+				Invalidate(r);
+				raise_ItemVisbleChanged(this, new VisibleEventArgs(item.Visible, index));
+			}
+		}
+
 	}
 }
