@@ -207,7 +207,7 @@ namespace ctrls
 			// The eye box is a 19 x 19 square 23 px in from the right edge, e.g. x 127 to 146 in a
 			// 150-px row at 0. The eye image sits 2 px inside it.
 			e.Graphics.DrawRectangle(
-				new Pen(Color.FromKnownColor(KnownColor.ControlDark)),
+				SystemPens.ControlDark,
 				e.Bounds.Width+(e.Bounds.Left-23),e.Bounds.Top+3, 19,19);
 			if(EImage!=null &&
 				e.Index!=-1 &&
@@ -215,7 +215,7 @@ namespace ctrls
 				e.Graphics.DrawImage(EImage,
 					e.Bounds.Width+(e.Bounds.Left-21), e.Bounds.Top+5,16,16);
 			e.Graphics.DrawRectangle(
-				new Pen(Color.FromKnownColor(KnownColor.ControlDark)),
+				SystemPens.ControlDark,
 				e.Bounds.Left-2, e.Bounds.Top, e.Bounds.Width+2, e.Bounds.Height);
 			if(LImage!=null)
 				e.Graphics.DrawImage(LImage, e.Bounds.Left+2, e.Bounds.Top+2,22,22); 
@@ -228,12 +228,12 @@ namespace ctrls
 				RectangleF Tr=new RectangleF(
 					e.Bounds.Left+30,e.Bounds.Top+6,90,15);
 				e.Graphics.DrawString(text, e.Font,
-					new SolidBrush(Color.Black), Tr);
+					Brushes.Black, Tr);
 				SizeF ts=e.Graphics.MeasureString(
 					text, e.Font);
 				if(ts.Width>100)
 					e.Graphics.DrawString("...",e.Font,
-						new SolidBrush(Color.Black),e.Bounds.Left+120,
+						Brushes.Black,e.Bounds.Left+120,
 						e.Bounds.Top+6);
 			}
 

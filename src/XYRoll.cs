@@ -124,6 +124,10 @@ namespace ctrls
 				{
 					components.Dispose();
 				}
+				BuffG.Dispose();
+				BuffBmp.Dispose();
+				FillBrush.Dispose();
+				LinePen.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -168,9 +172,9 @@ namespace ctrls
 			// The picture is built in BuffBmp and copied in one call, to avoid flicker.
 			BuffG.FillRectangle(FillBrush, 0, 0, this.Width,this.Height);
 			if(!this.Focused)
-				BuffG.DrawImage(images.Images[0],0,0);
+				images.Draw(BuffG,0,0,0);
 			else
-				BuffG.DrawImage(images.Images[1],0,0);
+				images.Draw(BuffG,0,0,1);
 			if(XPos!=iCx||YPos!=iCy)
 			{
 				System.Drawing.Point Dest=new Point(XPos,YPos);
