@@ -171,11 +171,11 @@ namespace ctrls
 		#region Events
 		public event EventHandler<VisibleEventArgs> ItemVisbleChanged;
 
-		protected void raise_ItemVisbleChanged(object value0, VisibleEventArgs value1)
+		protected void raise_ItemVisbleChanged(object sender, VisibleEventArgs e)
 		{
 			EventHandler<VisibleEventArgs> handler=ItemVisbleChanged;
 			if(handler!=null)
-				handler(value0, value1);
+				handler(sender, e);
 		}
 		#endregion
 

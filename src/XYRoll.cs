@@ -21,11 +21,11 @@ namespace ctrls
 		//события
 		public event EventHandler OnValChanged;
 
-		protected void raise_OnValChanged(object value0, EventArgs value1)
+		protected void raise_OnValChanged(object sender, EventArgs e)
 		{
 			EventHandler handler=OnValChanged;
 			if(handler!=null)
-				handler(value0, value1);
+				handler(sender, e);
 		}
 
 		//служебные методы

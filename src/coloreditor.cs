@@ -157,11 +157,11 @@ namespace ctrls
 		}
 		public event EventHandler ValueChanged;
 
-		protected void raise_ValueChanged(object value0, EventArgs value1)
+		protected void raise_ValueChanged(object sender, EventArgs e)
 		{
 			EventHandler handler=ValueChanged;
 			if(handler!=null)
-				handler(value0, value1);
+				handler(sender, e);
 		}
 
 		private void bnHelp_Click(object sender, System.EventArgs e)
