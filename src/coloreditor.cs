@@ -146,7 +146,7 @@ namespace ctrls
 			get
 			{
 				// The colour is kept only in bnColor.BackColor; there is no separate field.
-				return (Color)bnColor.BackColor;
+				return bnColor.BackColor;
 			}
 			set
 			{
@@ -166,10 +166,8 @@ namespace ctrls
 
 		private void bnHelp_Click(object sender, System.EventArgs e)
 		{
-			Button b=bnHelp;
-
 			// The button shows only while Help holds text. The hint stays up for 5000 ms.
-			toolTip.Show(b.Tag.ToString(),(IWin32Window)(b),5000);
+			toolTip.Show(bnHelp.Tag.ToString(),bnHelp,5000);
 		
 		}
 
@@ -178,12 +176,10 @@ namespace ctrls
 
 				// The dialog opens on the current colour. Cancel leaves Value unchanged and raises
 				// no event.
-				Color cl=bnColor.BackColor;
-				colorDialog.Color=cl;
+				colorDialog.Color=bnColor.BackColor;
 				if(colorDialog.ShowDialog()==DialogResult.OK)
 				{
-					cl=colorDialog.Color;
-					bnColor.BackColor=cl;
+					bnColor.BackColor=colorDialog.Color;
 					raise_ValueChanged(this,null);
 				}
 		}
