@@ -203,17 +203,17 @@ namespace ctrls
 					LayerItemBrush2, e.Bounds);
 			}
 			//зарисовали фон
-			e.Graphics.FillRectangle(LayerItemBrush2, e.Bounds.Width+(e.Bounds.Left-23),e.Bounds.Top+3, 19,19);
+			e.Graphics.FillRectangle(LayerItemBrush2, e.Bounds.Right-23,e.Bounds.Top+3, 19,19);
 			// The eye box is a 19 x 19 square 23 px in from the right edge, e.g. x 127 to 146 in a
 			// 150-px row at 0. The eye image sits 2 px inside it.
 			e.Graphics.DrawRectangle(
 				SystemPens.ControlDark,
-				e.Bounds.Width+(e.Bounds.Left-23),e.Bounds.Top+3, 19,19);
+				e.Bounds.Right-23,e.Bounds.Top+3, 19,19);
 			if(EImage!=null &&
 				e.Index!=-1 &&
 				(Items[e.Index] as LayerItem).Visible)
 				e.Graphics.DrawImage(EImage,
-					e.Bounds.Width+(e.Bounds.Left-21), e.Bounds.Top+5,16,16);
+					e.Bounds.Right-21, e.Bounds.Top+5,16,16);
 			e.Graphics.DrawRectangle(
 				SystemPens.ControlDark,
 				e.Bounds.Left-2, e.Bounds.Top, e.Bounds.Width+2, e.Bounds.Height);
@@ -251,8 +251,8 @@ namespace ctrls
 				}
 				else
 					e.Graphics.FillRectangle(LayerItemBrush3,
-						new Rectangle(new Point(e.Bounds.X,e.Bounds.Height+
-						(e.Bounds.Y-3)), new Size(e.Bounds.Width, 3)));
+						new Rectangle(new Point(e.Bounds.X,e.Bounds.Bottom-3),
+						new Size(e.Bounds.Width, 3)));
 				
 			}
 		}	
@@ -267,7 +267,7 @@ namespace ctrls
 			if(e.Button!=MouseButtons.Left || index<0)
 				return;
 			Rectangle r=GetItemRectangle(index);
-			if(new Rectangle(r.Width+(r.Left-23),r.Top+3, 19,19).Contains(e.X, e.Y))
+			if(new Rectangle(r.Right-23,r.Top+3, 19,19).Contains(e.X, e.Y))
 			{
 				LayerItem item=Items[index] as LayerItem;
 				item.Visible=!item.Visible;
