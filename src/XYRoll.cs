@@ -49,7 +49,7 @@ namespace ctrls
 			ang=Math.Atan(y/x);
 		
 			if(x>0)
-				if(y>0||y==0)
+				if(y>=0)
 					return ang;
 				else
 					return ang+Math.PI*2;
@@ -69,8 +69,8 @@ namespace ctrls
 			if(y*y+x*x>Radius*Radius)
 			{
 				ang=polarAngle(x,y);
-				XPos=(int)(System.Math.Cos(ang)*(double)Radius+iCx);
-				YPos=(int)(System.Math.Sin(ang)*(double)Radius+iCy);
+				XPos=(int)(System.Math.Cos(ang)*Radius+iCx);
+				YPos=(int)(System.Math.Sin(ang)*Radius+iCy);
 			}
 		}
 
@@ -98,8 +98,8 @@ namespace ctrls
 			Height=64;
 			iCy=32;
 			iCx=32;
-			YPos=32;
-			XPos=32;
+			YPos=iCy;
+			XPos=iCx;
 			Radius=30;
 			BuffBmp=new Bitmap(Width,Height);
 			BuffG=Graphics.FromImage(BuffBmp);
@@ -176,11 +176,7 @@ namespace ctrls
 			else
 				images.Draw(BuffG,0,0,1);
 			if(XPos!=iCx||YPos!=iCy)
-			{
-				System.Drawing.Point Dest=new Point(XPos,YPos);
-				System.Drawing.Point Orig=new Point(iCx,iCy);
-				BuffG.DrawLine(LinePen, Orig, Dest);
-			}
+				BuffG.DrawLine(LinePen, iCx, iCy, XPos, YPos);
 			else
 				BuffG.DrawEllipse(LinePen, iCx-2,iCy-2,4,4);
 			
