@@ -83,7 +83,7 @@ namespace ctrls
 			Graphics gr=this.CreateGraphics();
 			Rectangle re=new Rectangle(0,0,this.Width,this.Height);
 
-			RaisePaintEvent(this, new PaintEventArgs(gr,re));
+			OnPaint(new PaintEventArgs(gr,re));
 			gr.Dispose();
 		}
 

@@ -269,8 +269,12 @@ namespace tests
 			roll.OnValChanged+=delegate{raised.Add(roll.XValue+" "+roll.YValue);};
 			using(Host(roll))
 			{
+				// The point is painted at once, not at the next expose.
+				int painted=0;
+				roll.Paint+=delegate{painted++;};
 				// 64 px span -100..100: a pixel is 3.125.
 				On(roll, "OnMouseClick", Mouse(MouseButtons.Left, 42, 22));
+				Assert.True(painted>0);
 				// Outside the circle: pulled onto the rim at 45 degrees, 53 = 32 + (int)(30 cos 45).
 				On(roll, "OnMouseClick", Mouse(MouseButtons.Left, 100, 100));
 				// Within 2 px of the centre: snapped to it.
