@@ -181,6 +181,15 @@ namespace ctrls
 
 	
 		/// <summary>
+		/// The eye box of the row with these bounds, where OnDrawItem draws it and OnMouseDown
+		/// looks for clicks.
+		/// </summary>
+		private Rectangle eyeBox(Rectangle bounds)
+		{
+			return new Rectangle(bounds.Right-23,bounds.Top+3, 19,19);
+		}
+
+		/// <summary>
 		/// Every entry must be a LayerItem: the as cast gives null for any other type, and reading
 		/// its members then throws.
 		/// </summary>
@@ -203,12 +212,12 @@ namespace ctrls
 					LayerItemBrush2, e.Bounds);
 			}
 			//зарисовали фон
-			e.Graphics.FillRectangle(LayerItemBrush2, e.Bounds.Right-23,e.Bounds.Top+3, 19,19);
+			e.Graphics.FillRectangle(LayerItemBrush2, eyeBox(e.Bounds));
 			// The eye box is a 19 x 19 square 23 px in from the right edge, e.g. x 127 to 146 in a
 			// 150-px row at 0. The eye image sits 2 px inside it.
 			e.Graphics.DrawRectangle(
 				SystemPens.ControlDark,
-				e.Bounds.Right-23,e.Bounds.Top+3, 19,19);
+				eyeBox(e.Bounds));
 			if(EImage!=null &&
 				e.Index!=-1 &&
 				(Items[e.Index] as LayerItem).Visible)
@@ -267,7 +276,7 @@ namespace ctrls
 			if(e.Button!=MouseButtons.Left || index<0)
 				return;
 			Rectangle r=GetItemRectangle(index);
-			if(new Rectangle(r.Right-23,r.Top+3, 19,19).Contains(e.X, e.Y))
+			if(eyeBox(r).Contains(e.X, e.Y))
 			{
 				LayerItem item=Items[index] as LayerItem;
 				item.Visible=!item.Visible;
